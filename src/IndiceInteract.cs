@@ -53,6 +53,7 @@ public class IndiceInteract : MonoBehaviour
     private bool isHovering = false;
     private bool isAlreadyCollected = false;
     private bool isPreviewOpen = false;
+    private bool previewOpenedThisFrame = false;
     private Renderer[] renderers;
     private Material[][] originalMaterials;
     private Material[][] hoverMaterials;
@@ -163,11 +164,12 @@ public class IndiceInteract : MonoBehaviour
     
     void Update()
     {
-        // Fermer le panel avec clic gauche quand il est ouvert
-        if (isPreviewOpen && Input.GetMouseButtonDown(0))
+        // Fermer le panel avec clic gauche quand il est ouvert, sauf le clic qui vient de l'ouvrir
+        if (isPreviewOpen && Input.GetMouseButtonDown(0) && !previewOpenedThisFrame)
         {
             ClosePreviewAndCollect();
         }
+        previewOpenedThisFrame = false;
     }
     
     void OnMouseEnter()
@@ -259,13 +261,15 @@ public class IndiceInteract : MonoBehaviour
         // Afficher le panel de preview si configuré
         if (indicePreviewPanel != null && imageIndice != null)
         {
-            Image previewImage = indicePreviewPanel.GetComponentInChildren<Image>();
+            // Le panel est encore inactif : chercher l'Image aussi parmi les enfants inactifs
+            Image previewImage = indicePreviewPanel.GetComponentInChildren<Image>(true);
             if (previewImage != null)
             {
                 previewImage.sprite = imageIndice;
             }
             
             indicePreviewPanel.SetActive(true);
+            previewOpenedThisFrame = !isPreviewOpen;
             isPreviewOpen = true;
             
             Debug.Log("Preview d'indice affiché: " + gameObject.name);
