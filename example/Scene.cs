@@ -42,7 +42,8 @@ public static class Scene
         view.IDCam = 1;
         CloseMovingCanvas closeMoving = Obj("FermerDeplacement", movingPanel).AddComponent<CloseMovingCanvas>();
         closeMoving.MovingCanvas = movingPanel;
-        closeMoving.Canvas = canvas;
+        // Le panneau de menu, que le panneau de déplacement a remplacé (le canvas reste affiché).
+        closeMoving.Canvas = menuPanel;
 
         // Journal : deux pages et six cases d'indices, vides.
         Journal journal = Obj("Journal").AddComponent<Journal>();
