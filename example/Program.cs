@@ -82,8 +82,9 @@ public static class Program
     {
         if (call.Length == 0)
         {
-            target.GetComponent<Button>()?.onClick.Invoke();
-            return target.GetComponent<Button>() != null;
+            Button button = target.GetComponent<Button>();
+            button?.onClick.Invoke();
+            return button != null;
         }
         foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
         {

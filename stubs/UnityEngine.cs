@@ -63,7 +63,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            MonoBehaviour[] before = GetComponentsInChildren<MonoBehaviour>();
+            MonoBehaviour[] before = value ? null : GetComponentsInChildren<MonoBehaviour>();
             activeSelf = value;
             if (value)
             {
