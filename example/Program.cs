@@ -145,7 +145,8 @@ public static class Program
                     break;
                 case Renderer renderer:
                     seen.AddRange(renderer.materials.Select(m => "couleur " + m.color
-                        + (m.HasProperty("_EmissionColor") ? " émission " + m.GetColor("_EmissionColor") : "")));
+                        + (m.HasProperty("_EmissionColor") ? " émission " + m.GetColor("_EmissionColor") : "")
+                        + (m.GetInt("_Cull") == (int)UnityEngine.Rendering.CullMode.Front ? " faces arrière seules" : "")));
                     break;
                 case Collider collider when !collider.enabled:
                     seen.Add("collider éteint");

@@ -86,11 +86,13 @@ public static class Scene
         body.AddComponent<MeshRenderer>().material = Mat("Standard", new Color(0.2f, 0.2f, 0.4f));
         butler.AddComponent<YarnInteractable>().yarnNodeName = "Majordome";
         GameObject painting = Obj("Tableau");
+        painting.transform.localScale = new Vector3(2f, 1.5f, 1f);
         painting.AddComponent<Collider>();
         painting.AddComponent<MeshFilter>().mesh = Art<Mesh>("toile");
         painting.AddComponent<MeshRenderer>().material = Mat("Standard", new Color(0.5f, 0.4f, 0.3f));
         SkinnedMeshRenderer frame = Obj("Cadre", painting).AddComponent<SkinnedMeshRenderer>();
         frame.sharedMesh = Art<Mesh>("cadre");
+        frame.sharedMesh.vertices = new[] { new Vector3(-1f, -1f, 0f), new Vector3(1f, 1f, 0f) };
         frame.material = Mat("Standard", new Color(0.6f, 0.5f, 0.1f));
         painting.AddComponent<YarnInteractableOutline>().yarnNodeName = "Tableau";
 

@@ -62,6 +62,9 @@ public class InteractableObject : MonoBehaviour
     
     void OnMouseDown()
     {
+        if (PauseManager.Instance != null && PauseManager.Instance.IsPaused)
+            return;
+            
         if (isHovering)
         {
             ShowDialogue();

@@ -92,8 +92,8 @@ public class YarnInteractable : MonoBehaviour
         
         for (int i = 0; i < renderers.Length; i++)
         {
-            // Sauvegarder les matériaux originaux
-            originalMaterials[i] = renderers[i].materials;
+            // Sauvegarder les matériaux originaux (partagés : lire materials en ferait des copies jamais détruites)
+            originalMaterials[i] = renderers[i].sharedMaterials;
             
             // Créer des matériaux de hover
             hoverMaterials[i] = new Material[originalMaterials[i].Length];

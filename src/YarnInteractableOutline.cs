@@ -79,9 +79,10 @@ public class YarnInteractableOutline : MonoBehaviour
             meshCopy.transform.SetParent(outlineObject.transform);
             meshCopy.transform.position = mr.transform.position;
             meshCopy.transform.rotation = mr.transform.rotation;
-            // Only the renderer's own local scale is copied, relative to the unscaled outline
-            // parent.
-            meshCopy.transform.localScale = mr.transform.localScale; // Garde la même échelle
+            // Le parent de l'outline porte déjà l'échelle de l'objet : la copie ne garde que le reste
+            // de celle de l'original
+            Vector3 parentScale = outlineObject.transform.lossyScale;
+            meshCopy.transform.localScale = new Vector3(mr.transform.lossyScale.x / parentScale.x, mr.transform.lossyScale.y / parentScale.y, mr.transform.lossyScale.z / parentScale.z); // Garde la même échelle
             
             // Ajoute le MeshFilter
             MeshFilter meshFilter = meshCopy.AddComponent<MeshFilter>();
@@ -92,7 +93,10 @@ public class YarnInteractableOutline : MonoBehaviour
             MeshRenderer meshRenderer = meshCopy.AddComponent<MeshRenderer>();
             // One new material per copied part, colour fixed now: changing outlineColor after
             // Start has no effect.
-            Material outlineMaterial = new Material(Shader.Find("Unlit/Color"));
+            // Seules les faces arrière de la copie sont dessinées : l'original reste visible devant,
+            // bordé par l'outline
+            Material outlineMaterial = new Material(Shader.Find("Hidden/Internal-Colored"));
+            outlineMaterial.SetInt("_Cull", (int)UnityEngine.Rendering.CullMode.Front);
             outlineMaterial.color = outlineColor;
             meshRenderer.material = outlineMaterial;
             
@@ -101,7 +105,7 @@ public class YarnInteractableOutline : MonoBehaviour
             meshRenderer.receiveShadows = false;
             
             // Légèrement plus gros que l'original (juste assez pour être visible)
-            meshCopy.transform.localScale = mr.transform.localScale * (1f + outlineWidth);
+            meshCopy.transform.localScale *= 1f + outlineWidth;
         }
         
         // Gère aussi les SkinnedMeshRenderer
@@ -116,13 +120,23 @@ public class YarnInteractableOutline : MonoBehaviour
             skinnedCopy.transform.localScale = smr.transform.localScale * (1f + outlineWidth);
             
             SkinnedMeshRenderer outlineRenderer = skinnedCopy.AddComponent<SkinnedMeshRenderer>();
-            outlineRenderer.sharedMesh = smr.sharedMesh;
+            // Les os de l'original placent les sommets sans tenir compte de l'échelle de la copie :
+            // c'est une copie du mesh qui est agrandie
+            Mesh outlineMesh = Instantiate(smr.sharedMesh);
+            Vector3[] vertices = outlineMesh.vertices;
+            for (int i = 0; i < vertices.Length; i++)
+            {
+                vertices[i] *= 1f + outlineWidth;
+            }
+            outlineMesh.vertices = vertices;
+            outlineRenderer.sharedMesh = outlineMesh;
             // Reusing the original bones makes the copy follow the same animation without its own
             // skeleton.
             outlineRenderer.bones = smr.bones;
             outlineRenderer.rootBone = smr.rootBone;
             
-            Material outlineMaterial = new Material(Shader.Find("Unlit/Color"));
+            Material outlineMaterial = new Material(Shader.Find("Hidden/Internal-Colored"));
+            outlineMaterial.SetInt("_Cull", (int)UnityEngine.Rendering.CullMode.Front);
             outlineMaterial.color = outlineColor;
             outlineRenderer.material = outlineMaterial;
             
@@ -162,6 +176,10 @@ public class YarnInteractableOutline : MonoBehaviour
 
     void OnMouseDown()
     {
+        // Vérifier si le jeu est en pause
+        if (PauseManager.Instance != null && PauseManager.Instance.IsPaused)
+            return;
+            
         // Si on survole l'objet ET que le DialogueRunner existe
         if (isHovering && dialogueRunner != null && !dialogueRunner.IsDialogueRunning)
         {
@@ -188,6 +206,15 @@ public class YarnInteractableOutline : MonoBehaviour
     {
         if (outlineObject != null)
         {
+            // Les matériaux et les meshes créés pour l'outline ne sont pas détruits avec lui
+            foreach (Renderer part in outlineObject.GetComponentsInChildren<Renderer>(true))
+            {
+                Destroy(part.sharedMaterial);
+            }
+            foreach (SkinnedMeshRenderer part in outlineObject.GetComponentsInChildren<SkinnedMeshRenderer>(true))
+            {
+                Destroy(part.sharedMesh);
+            }
             // The outline copies are removed together with this object.
             Destroy(outlineObject);
         }

@@ -25,6 +25,13 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).keptOnLoad = true;
         public static T FindFirstObjectByType<T>() where T : Object => Engine.Active<T>().FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => FindFirstObjectByType<T>();
+        // A copy of an asset such as a mesh (the only use here): its fields are copied as they are.
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            T copy = (T)original.MemberwiseClone();
+            copy.name = original.name + "(Clone)";
+            return copy;
+        }
 
         // As in Unity, a destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || (a is null || a.destroyed) && (b is null || b.destroyed);
@@ -121,6 +128,7 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
+        public Vector3 lossyScale => parent is null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
         public Vector3 position
         {
@@ -155,6 +163,9 @@ namespace UnityEngine
     {
         public Material[] materials { get; set; } = new Material[0];
         public Material material { get => materials.FirstOrDefault(); set => materials = new[] { value }; }
+        // Reading materials in Unity gives this renderer its own copies; here both give the same.
+        public Material[] sharedMaterials { get => materials; set => materials = value; }
+        public Material sharedMaterial { get => material; set => material = value; }
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
     }
@@ -174,7 +185,11 @@ namespace UnityEngine
         public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
-    public class Mesh : Object { }
+    public class Mesh : Object
+    {
+        Vector3[] points = new Vector3[0];
+        public Vector3[] vertices { get => (Vector3[])points.Clone(); set => points = (Vector3[])value.Clone(); }
+    }
     public class Sprite : Object { }
     public class AudioClip : Object { }
 
@@ -189,17 +204,19 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The properties come from the shader's name: "Unlit/..." shaders have _Color only, lit ones
-    /// (such as "Standard") _Color and _EmissionColor.
+    /// The colour properties come from the shader's name: unlit shaders ("Unlit/...", "Hidden/...")
+    /// have _Color only, lit ones (such as "Standard") _Color and _EmissionColor. Integer settings
+    /// (such as _Cull) are kept as they are set.
     /// </summary>
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors;
+        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
         public Material(Shader shader)
         {
             colors = new Dictionary<string, Color> { ["_Color"] = Color.white };
-            if (!shader.name.StartsWith("Unlit/"))
+            if (!shader.name.StartsWith("Unlit/") && !shader.name.StartsWith("Hidden/"))
                 colors["_EmissionColor"] = Color.black;
         }
 
@@ -207,6 +224,7 @@ namespace UnityEngine
         {
             name = source.name;
             colors = new Dictionary<string, Color>(source.colors);
+            ints = new Dictionary<string, int>(source.ints);
         }
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
@@ -217,6 +235,8 @@ namespace UnityEngine
             if (HasProperty(propertyName))
                 colors[propertyName] = value;
         }
+        public void SetInt(string propertyName, int value) => ints[propertyName] = value;
+        public int GetInt(string propertyName) => ints.TryGetValue(propertyName, out int value) ? value : 0;
         // Keywords only select shader variants, which matter to a renderer alone.
         public void EnableKeyword(string keyword) { }
     }
@@ -261,6 +281,7 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 v, float f) => new Vector3(v.x * f, v.y * f, v.z * f);
+        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 operator /(Vector3 v, float f) => new Vector3(v.x / f, v.y / f, v.z / f);
         public override string ToString() => Engine.Format(x, y, z);
     }
@@ -502,6 +523,7 @@ namespace UnityEngine
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off, On }
+    public enum CullMode { Off, Front, Back }
 }
 
 namespace UnityEngine.Events

@@ -171,7 +171,11 @@ public class JobTests
     [Fact]
     public void TalkingWithOutline()
     {
-        Assert.Equal(2, Get("Tableau_Outline").transform.Cast<Transform>().Count(t => t.GetComponent<Renderer>().material.color.b == 0f));
+        // Jaunes, faces arrière seules, à peine plus grandes que la toile (échelle 2) et le cadre (os).
+        Assert.Equal(2, Get("Tableau_Outline").transform.Cast<Transform>().Count(t => t.GetComponent<Renderer>().material.color.b == 0f
+            && t.GetComponent<Renderer>().material.GetInt("_Cull") == (int)UnityEngine.Rendering.CullMode.Front));
+        Assert.Equal(2.1f, Get("Tableau_OutlinePart").transform.lossyScale.x, 3);
+        Assert.Equal(1.05f, Get("Cadre_OutlinePart").GetComponent<SkinnedMeshRenderer>().sharedMesh.vertices[1].x, 3);
         Assert.False(Shown("Tableau_Outline"));
         Do("hover Tableau");
         Assert.True(Shown("Tableau_Outline"));
