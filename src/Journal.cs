@@ -67,11 +67,11 @@ public class Journal : MonoBehaviour
         ActiverOrNotPagesIndices(isActiveBool);
     }
 
-    public void ActiverOrNotPagesIndices(bool A)
+    public void ActiverOrNotPagesIndices(bool actif)
     {
         for (int i = 0; i < PagesIndices.Length; i++)
         {
-            PagesIndices[i].SetActive(A);
+            PagesIndices[i].SetActive(actif);
         }
     }
 
@@ -99,14 +99,14 @@ public class Journal : MonoBehaviour
     public void AddIndicesIntoCanvas(Sprite imageIndice)
     {
         PagesIndices[NombresIndicesTrouver].GetComponent<Image>().sprite = imageIndice;
-        PagesIndices[NombresIndicesTrouver].GetComponent<Image>().color = new Color(1, 1, 1, 1);
+        PagesIndices[NombresIndicesTrouver].GetComponent<Image>().color = Color.white;
         PagesIndices[NombresIndicesTrouver].GetComponent<Image>().preserveAspect = true;
     }
 
-    public void ActiverOuDesactiverPagesIndices(int first, int second, bool bo)
+    public void ActiverOuDesactiverPagesIndices(int first, int second, bool actif)
     {
-        PagesIndices[first].SetActive(bo);
-        PagesIndices[second].SetActive(bo);
+        PagesIndices[first].SetActive(actif);
+        PagesIndices[second].SetActive(actif);
     }
     
     /// <summary>
