@@ -1,8 +1,5 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
 public class Journal : MonoBehaviour
 {
