@@ -81,8 +81,9 @@ public class YarnInteractableOutline : MonoBehaviour
             meshCopy.transform.rotation = mr.transform.rotation;
             // Le parent de l'outline porte déjà l'échelle de l'objet : la copie ne garde que le reste
             // de celle de l'original
+            Vector3 originalScale = mr.transform.lossyScale;
             Vector3 parentScale = outlineObject.transform.lossyScale;
-            meshCopy.transform.localScale = new Vector3(mr.transform.lossyScale.x / parentScale.x, mr.transform.lossyScale.y / parentScale.y, mr.transform.lossyScale.z / parentScale.z); // Garde la même échelle
+            meshCopy.transform.localScale = new Vector3(originalScale.x / parentScale.x, originalScale.y / parentScale.y, originalScale.z / parentScale.z); // Garde la même échelle
             
             // Ajoute le MeshFilter
             MeshFilter meshFilter = meshCopy.AddComponent<MeshFilter>();
@@ -210,10 +211,10 @@ public class YarnInteractableOutline : MonoBehaviour
             foreach (Renderer part in outlineObject.GetComponentsInChildren<Renderer>(true))
             {
                 Destroy(part.sharedMaterial);
-            }
-            foreach (SkinnedMeshRenderer part in outlineObject.GetComponentsInChildren<SkinnedMeshRenderer>(true))
-            {
-                Destroy(part.sharedMesh);
+                if (part is SkinnedMeshRenderer skinnedPart)
+                {
+                    Destroy(skinnedPart.sharedMesh);
+                }
             }
             // The outline copies are removed together with this object.
             Destroy(outlineObject);
